@@ -1,0 +1,60 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "Action/Put")]
+public class POIPut : POIAction
+{
+    public string inventoryItem;
+    public string actionKey;
+    public string requirementToSet;
+    public bool requirementValue;
+
+    public override bool Action()
+    {
+        // The base check must pass before any item is used up.
+        bool isSuccess = base.Action();
+
+        if (!isSuccess)
+        {
+            return false;
+        }
+
+        int count = GameState.InventoryCount(inventoryItem);
+        Debug.Log("Inventory has " + count + " " + inventoryItem + "(s) left");
+
+        // An empty inventory fails without triggering anything.
+        if (count < 1)
+        {
+            return false;
+        }
+
+        GameState.RemoveInventory(inventoryItem);
+        // Unlike Take and Use, this lookup also returns inactive objects and assets.
+        Object[] pois = Resources.FindObjectsOfTypeAll(typeof(POIActionTarget));
+        Debug.Log("Found " + pois.Length + " Action Targets");
+        foreach (Object item in pois)
+        {
+            POIActionTarget target = (POIActionTarget)item;
+            if (target.GetKey() == actionKey)
+            {
+                Debug.Log("Starting action from object: " + item.name);
+                target.Action();
+            }
+        }
+
+        // count was read before the removal, so 1 here means the last item has just been placed
+        // and the requirement is cleared.
+        if (count == 1)
+        {
+            Debug.Log("One item left: " + inventoryItem);
+
+            POIState tempState = new POIState()
+            {
+                key = requirementToSet,
+                value = false
+            }; 
+            GameState.ChangeState(tempState);
+        }
+
+        return true;
+    }
+}

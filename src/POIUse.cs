@@ -1,0 +1,33 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "Action/Use")]
+public class POIUse : POIAction
+{
+    public string actionKey;
+
+    public override bool Action()
+    {
+        bool isSuccess = base.Action();
+
+        if (!isSuccess)
+        {
+            return false;
+        }
+
+        // Only active objects are searched; every matching key fires, and true is returned even if
+        // none matched.
+        Object[] pois = Object.FindObjectsOfType(typeof(POIActionTarget));
+        foreach (Object item in pois)
+        {
+            POIActionTarget target = (POIActionTarget)item;
+            if (target.GetKey() == actionKey)
+            {
+                target.Action();
+            }
+        }
+
+        Debug.Log("Action: " + this);
+
+        return true;
+    }
+}
