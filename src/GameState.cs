@@ -40,9 +40,11 @@ public class GameState : MonoBehaviour
     {
         try
         {
+            LoadGame();
         }
         catch
         {
+            NewGame();
         }
     }
 
@@ -172,8 +174,8 @@ public class State
     public Vector3 position;
     public Quaternion rotation;
 
-    public List<POIState> POIState;
-    public List<string> inventory;
+    public List<POIState> POIState = new List<POIState>();
+    public List<string> inventory = new List<string>();
 }
 
 [System.Serializable]

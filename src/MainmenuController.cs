@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -14,13 +15,17 @@ public class MainmenuController : MonoBehaviour
     public void StartNewGame()
     {
         HideAll();
+        // The old save is dropped, so the level begins a new game.
+        File.Delete(Application.persistentDataPath + "/state.dat");
         // Loads the scene at build index 1, replacing the menu.
         SceneManager.LoadScene(1, LoadSceneMode.Single);
     }
 
     public void Continue()
     {
-
+        HideAll();
+        // The level continues the save.
+        SceneManager.LoadScene(1, LoadSceneMode.Single);
     }
 
     public void HideAll()
