@@ -76,19 +76,19 @@ public static class Scenes
 
         var knife = Poi("Knife", POIType.Action, new Vector3(-1, 1.2f, 5), bed,
             Action<POITake>("Take knife", null, Is("HasKnife")));
-        Target<TakeActionTarget>(knife.gameObject).Let(t => (t.key, t.message) = ("KnifeActionTarget", "You take the knife."));
+        knife.gameObject.AddComponent<TakeActionTarget>().Let(t => (t.key, t.message) = ("KnifeActionTarget", "You take the knife."));
 
         var mattress = Poi("Mattress", POIType.Action, new Vector3(-1.5f, 0.6f, 5.5f), bed,
             Action<POIExamine>("Examine mattress", null).Let(a => a.examineText = "An old mattress. Something hard is sewn inside."),
             Action<POIUse>("Cut mattress", Is("HasKnife", "MattressCut", false), Is("MattressCut")).Let(a => a.actionKey = "MattressCut"));
         mattress.crouch = true;
         mattress.gameObject.AddComponent<AudioSource>();
-        Target<MattressCutAction>(mattress.gameObject).Let(t => (t.mattress, t.mattressCut) = (Child(mattress, "Whole"), Child(mattress, "Cut", false)));
+        mattress.gameObject.AddComponent<MattressCutAction>().Let(t => (t.mattress, t.mattressCut) = (Child(mattress, "Whole"), Child(mattress, "Cut", false)));
 
         var screwdriver = Poi("Screwdriver", POIType.Action, new Vector3(-2, 0.7f, 5.5f), bed,
             Action<POITake>("Take screwdriver", null, Is("HasScrewdriver")).Let(a => (a.actionKey, a.inventoryKey) = ("Screwdriver", "screwdriver")));
         screwdriver.state = Is("MattressCut");
-        Target<TakeActionTarget>(screwdriver.gameObject).Let(t => (t.key, t.message) = ("Screwdriver", "A screwdriver was hidden in the mattress."));
+        screwdriver.gameObject.AddComponent<TakeActionTarget>().Let(t => (t.key, t.message) = ("Screwdriver", "A screwdriver was hidden in the mattress."));
 
         var drawer = Poi("Drawer", POIType.Action, new Vector3(2.2f, 1, 8), workbench);
         var fusebox = Poi("Fusebox", POIType.Action, new Vector3(1.5f, 1.6f, 8), workbench,
@@ -97,10 +97,10 @@ public static class Scenes
         {
             drawer.actions = drawer.actions.Append(Action<POITake>("Take fuse " + i, Is("Spare" + i, false), Is("Spare" + i, "HasFuse"))
                 .Let(a => (a.actionKey, a.inventoryKey) = ("Spare" + i, "fuse"))).ToArray();
-            Target<TakeActionTarget>(Child(drawer, "Fuse " + i)).Let(t => (t.key, t.message) = ("Spare" + i, "You take a fuse."));
+            Child(drawer, "Fuse " + i).AddComponent<TakeActionTarget>().Let(t => (t.key, t.message) = ("Spare" + i, "You take a fuse."));
             fusebox.actions = fusebox.actions.Append(Action<POIPut>("Insert fuse " + i, Is("HasFuse", "Fuse" + i, false), Is("Fuse" + i))
                 .Let(a => (a.inventoryItem, a.actionKey, a.requirementToSet) = ("fuse", "Fuse" + i, "HasFuse"))).ToArray();
-            Target<POIActionEnableDisable>(Child(fusebox, "Fuse" + i, false)).key = "Fuse" + i;
+            Child(fusebox, "Fuse" + i, false).AddComponent<POIActionEnableDisable>().key = "Fuse" + i;
         }
         fusebox.actions = fusebox.actions.Concat(new POIAction[]
         {
@@ -111,12 +111,12 @@ public static class Scenes
         }).ToArray();
         var breakers = Child(fusebox, "Breakers");
         breakers.AddComponent<Animator>();
-        Target<RotateAction>(breakers).actionKey = "Breakers";
-        Target<POIActionEnableDisable>(Child(fusebox, "BreakerCover")).key = "Breakers";
-        var wire = Target<ConnectWireToTerminal>(Child(fusebox, "Wire"));
+        breakers.AddComponent<RotateAction>().actionKey = "Breakers";
+        Child(fusebox, "BreakerCover").AddComponent<POIActionEnableDisable>().key = "Breakers";
+        var wire = Child(fusebox, "Wire").AddComponent<ConnectWireToTerminal>();
         (wire.unconnectedWire, wire.connectedWire) = (Child(wire, "Loose"), Child(wire, "Connected", false));
 
-        var tester = Target<POIFuseboxTest>(Child(fusebox, "Tester"));
+        var tester = Child(fusebox, "Tester").AddComponent<POIFuseboxTest>();
         tester.gameObject.AddComponent<AudioSource>();
         tester.audioClip = new AudioClip { name = "Hum" };
         (tester.lightOn, tester.lightOff, tester.testOn, tester.testOff) = (Blank("LightOn"), Blank("LightOff"), Blank("TestOn"), Blank("TestOff"));
@@ -127,7 +127,7 @@ public static class Scenes
             Action<POIUse>("Open door", null).Let(a => a.actionKey = "opendoor"));
         door.state = Is("TestOK");
         door.gameObject.AddComponent<Animator>();
-        Target<TestAndLoadNewLevel>(door.gameObject);
+        door.gameObject.AddComponent<TestAndLoadNewLevel>();
 
         var wheel = new GameObject("Wheel", typeof(Rigidbody));
         wheel.transform.position = new Vector3(3, 1, 7);
@@ -191,8 +191,6 @@ public static class Scenes
         }
         return states.ToArray();
     }
-
-    static T Target<T>(GameObject go) where T : POIActionTarget => go.AddComponent<T>();
 
     static GameObject Child(Component parent, string name, bool active = true) => Child(parent.transform, name, active);
 

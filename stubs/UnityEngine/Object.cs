@@ -52,7 +52,7 @@ namespace UnityEngine
             foreach (var pair in map.Where(p => p.Key is Component && p.Key is not Transform))
                 foreach (var field in pair.Key.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
                     field.SetValue(pair.Value, CopyValue(field.GetValue(pair.Key), map));
-            copy.transform.SetParent(parent);
+            copy.transform.SetParent(parent, false);
             return (T)map[original];
         }
 
