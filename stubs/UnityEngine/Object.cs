@@ -38,7 +38,7 @@ namespace UnityEngine
         }
 
         public static Object[] FindObjectsOfType(Type type) =>
-            EngineHost.SceneObjects(EngineHost.roots, false).SelectMany(g => g.components).Where(type.IsInstanceOfType).ToArray<Object>();
+            EngineHost.Components(EngineHost.roots, false).Where(type.IsInstanceOfType).ToArray<Object>();
 
         // Copies the object with its components and children under parent, active; references inside
         // the copy point at the copy, and lists and arrays are fresh.
@@ -145,7 +145,7 @@ namespace UnityEngine
         public T GetComponent<T>() => owner.GetComponent<T>();
 
         public T[] GetComponentsInChildren<T>() =>
-            EngineHost.SceneObjects(new[] { owner }, false).SelectMany(g => g.components).Where(c => !c.destroyed).OfType<T>().ToArray();
+            EngineHost.Components(new[] { owner }, false).OfType<T>().ToArray();
     }
 
     public class Behaviour : Component
@@ -222,6 +222,6 @@ namespace UnityEngine
     {
         // Inactive objects of the scene and the host's prefabs too.
         public static Object[] FindObjectsOfTypeAll(Type type) =>
-            EngineHost.SceneObjects(EngineHost.roots.Concat(EngineHost.prefabs), true).SelectMany(g => g.components).Where(type.IsInstanceOfType).ToArray<Object>();
+            EngineHost.Components(EngineHost.roots.Concat(EngineHost.prefabs), true).Where(type.IsInstanceOfType).ToArray<Object>();
     }
 }
