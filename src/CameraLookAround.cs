@@ -22,8 +22,10 @@ public class CameraLookAround : MonoBehaviour
         {
             if (Input.GetTouch(0).phase == TouchPhase.Moved)
             {
+                // deltaPosition is already the move since the last frame, so it is not scaled by
+                // the frame time.
                 Vector2 pos = Input.GetTouch(0).deltaPosition;
-                pos = pos * touchSpeed * Time.deltaTime;
+                pos = pos * touchSpeed;
 
                 if (movementAxis == MovementAxis.X)
                     transform.Rotate(0, -pos.x, 0, Space.World);

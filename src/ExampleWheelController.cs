@@ -15,10 +15,10 @@ public class ExampleWheelController : MonoBehaviour
         m_Rigidbody.maxAngularVelocity = 100f;
     }
 
-    void Update()
+    void FixedUpdate()
     {
-        // Up and Down spin about the local X axis in opposite directions. ForceMode.Acceleration
-        // ignores mass, and with neither key held no torque is added.
+        // Up and Down spin about the local X axis in opposite directions, once each physics step.
+        // ForceMode.Acceleration ignores mass, and with neither key held no torque is added.
         if (Input.GetKey(KeyCode.UpArrow))
             m_Rigidbody.AddRelativeTorque(new Vector3(-1f * acceleration, 0f, 0f), ForceMode.Acceleration);
         else if (Input.GetKey(KeyCode.DownArrow))

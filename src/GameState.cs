@@ -65,8 +65,9 @@ public class GameState : MonoBehaviour
     }
 
     /// <summary>
-    /// Upserts by key: an existing entry's value is overwritten, otherwise the passed object itself
-    /// is stored. Single throws if the key appears twice.
+    /// Upserts by key: an existing entry's value is overwritten, otherwise a copy of the passed
+    /// object is stored, so a later change leaves the caller's object as it was. Single throws if
+    /// the key appears twice.
     /// </summary>
     public static void ChangeState(POIState state)
     {
@@ -78,7 +79,7 @@ public class GameState : MonoBehaviour
         }
         else
         {
-            Instance.state.POIState.Add(state);
+            Instance.state.POIState.Add(new POIState() { key = state.key, value = state.value });
         }
     }
 
@@ -141,7 +142,8 @@ public class GameState : MonoBehaviour
     {
         XmlSerializer xmlSerializer = new XmlSerializer(typeof(State));
         // FileMode.Open throws when no save exists.
-        FileStream fs = new FileStream(Application.persistentDataPath + "/state.dat", FileMode.Open);
+        // The using declaration closes the file also when the save cannot be read.
+        using FileStream fs = new FileStream(Application.persistentDataPath + "/state.dat", FileMode.Open);
 
         Instance.state = xmlSerializer.Deserialize(fs) as State;
         fs.Close();

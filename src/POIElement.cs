@@ -13,7 +13,8 @@ public class POIElement : MonoBehaviour
     public bool visible;
 
     /// <summary>
-    /// Every marker adds itself in Awake; the list lets one marker deselect all others.
+    /// Every marker adds itself in Awake and leaves in OnDestroy; the list lets one marker deselect
+    /// all others.
     /// </summary>
     public static List<POIElement> uiElements = new List<POIElement>();
 
@@ -25,6 +26,11 @@ public class POIElement : MonoBehaviour
     void Awake()
     {
         uiElements.Add(this);
+    }
+
+    void OnDestroy()
+    {
+        uiElements.Remove(this);
     }
 
     void Start()

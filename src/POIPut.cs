@@ -28,13 +28,14 @@ public class POIPut : POIAction
         }
 
         GameState.RemoveInventory(inventoryItem);
-        // Unlike Take and Use, this lookup also returns inactive objects and assets.
+        // Unlike Take and Use, this lookup also returns inactive objects, which a matching target may
+        // show, and assets, which lie in no scene and are skipped.
         Object[] pois = Resources.FindObjectsOfTypeAll(typeof(POIActionTarget));
         Debug.Log("Found " + pois.Length + " Action Targets");
         foreach (Object item in pois)
         {
             POIActionTarget target = (POIActionTarget)item;
-            if (target.GetKey() == actionKey)
+            if (target.gameObject.scene.IsValid() && target.GetKey() == actionKey)
             {
                 Debug.Log("Starting action from object: " + item.name);
                 target.Action();
@@ -42,7 +43,7 @@ public class POIPut : POIAction
         }
 
         // count was read before the removal, so 1 here means the last item has just been placed
-        // and the requirement is cleared.
+        // and the requirement is set to requirementValue.
         if (count == 1)
         {
             Debug.Log("One item left: " + inventoryItem);
@@ -50,7 +51,7 @@ public class POIPut : POIAction
             POIState tempState = new POIState()
             {
                 key = requirementToSet,
-                value = false
+                value = requirementValue
             }; 
             GameState.ChangeState(tempState);
         }

@@ -108,7 +108,11 @@ public class Jobs : Play
     public void PutPlacesOneCopyAndClearsTheRequirementWithTheLast()
     {
         Run("new", "click Workbench", "wait 2", "click Drawer", "act 1", "click Drawer", "act 1", "click Fusebox");
+        var asset = EngineHost.Prefab(new GameObject("Fuse asset"));
+        asset.AddComponent<POIActionEnableDisable>().key = "Fuse1";
+        asset.SetActive(false);
         Act("Insert fuse 1");
+        Assert.False(asset.activeSelf);
         Assert.Equal(1, GameState.InventoryCount("fuse"));
         Assert.Single(InventoryUIController.Instance.GetComponentsInChildren<InventoryUIItem>());
         Assert.True(Find<POIActionEnableDisable>("Fuse1").gameObject.activeSelf);
@@ -196,7 +200,7 @@ public class Jobs : Play
     {
         Run("new", "drag -500 0");
         Assert.Equal(359f, MovementController.Instance.transform.rotation.eulerAngles.y, 2);
-        Run("touch 0 100");
+        Run("touch 0 2");
         Assert.Equal(2f, Camera.main.transform.localEulerAngles.x, 2);
         Run("drag 0 -42500");
         Assert.Equal(80f, Camera.main.transform.localEulerAngles.x, 2);

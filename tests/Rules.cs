@@ -18,11 +18,13 @@ public class Rules : Play
     }
 
     [Fact]
-    public void ChangeStateOverwritesAnExistingKey()
+    public void ChangeStateOverwritesAnExistingKeyButNotTheObjectThatSetIt()
     {
-        GameState.ChangeState(Is("Lit"));
+        var lit = Is("Lit");
+        GameState.ChangeState(lit);
         GameState.ChangeState(Is("Lit", false));
         Assert.False(GameState.Instance.state.POIState.Single(s => s.key == "Lit").value);
+        Assert.True(lit.value);
     }
 
     [Fact]

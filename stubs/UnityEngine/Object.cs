@@ -30,6 +30,8 @@ namespace UnityEngine
         {
             if (obj is GameObject go)
             {
+                foreach (var b in EngineHost.Components(new[] { go }, true).OfType<MonoBehaviour>().Where(b => b.awoken).ToList())
+                    EngineHost.Send(b, "OnDestroy");
                 go.transform.parent = null;
                 EngineHost.roots.Remove(go);
                 foreach (var t in go.transform.Tree()) foreach (var c in t.gameObject.components.Append<Object>(t.gameObject)) c.destroyed = true;
@@ -116,6 +118,8 @@ namespace UnityEngine
             EngineHost.roots.Add(this);
             foreach (var type in types.Where(t => !typeof(Transform).IsAssignableFrom(t))) AddComponent(type);
         }
+
+        public SceneManagement.Scene scene => new SceneManagement.Scene { valid = transform.parent is null ? EngineHost.roots.Contains(this) : transform.parent.gameObject.scene.IsValid() };
 
         public bool activeInHierarchy => !destroyed && activeSelf && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
