@@ -39,10 +39,10 @@ public class CameraLookAround : MonoBehaviour
         else if (Input.GetMouseButton(1))
             CameraLook(mouseSpeed);
 
-        void CameraLook(float x)
+        void CameraLook(float speed)
         {
             Vector3 pos = lastPos - Input.mousePosition;
-            pos = pos * x * Time.deltaTime;
+            pos = pos * speed * Time.deltaTime;
 
             if (movementAxis == MovementAxis.X)
                 transform.Rotate(0, -pos.x, 0, Space.World);

@@ -10,11 +10,11 @@ public class InventoryUIController : MonoBehaviour
     /// Instantiates every prefab whose key matches, so duplicate prefab keys give several UI items,
     /// and an unknown key adds nothing.
     /// </summary>
-    public static void AddInventoryItem(string item)
+    public static void AddInventoryItem(string inventoryKey)
     {
         foreach (InventoryUIItem inventoryUiItemPrefab in Instance.inventoryUIPrefabs)
         {
-            if (inventoryUiItemPrefab.key == item)
+            if (inventoryUiItemPrefab.key == inventoryKey)
             {
                 InventoryUIItem obj = Instantiate(inventoryUiItemPrefab,Instance.transform);
             }

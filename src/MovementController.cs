@@ -75,11 +75,11 @@ public class MovementController : MonoBehaviour
 
     }
 
-    private void SetCurrentPOI(POI goal)
+    private void SetCurrentPOI(POI poi)
     {
         // The GameObject name is used as the location label.
-        TopController.SetLocation(goal.name);
-        currentPoi = goal;
+        TopController.SetLocation(poi.name);
+        currentPoi = poi;
     }
 
     public static void SetTarget(POI target)

@@ -199,9 +199,9 @@ public class POIElement : MonoBehaviour
         {
             // The local copy gives each listener its own index instead of the shared loop
             // variable.
-            int poiIndex = i;
-            Debug.Log("Creating " + poi.actions[poiIndex] + " - Index:" + poiIndex);
-            GameObject go = Instantiate(poi.actions[poiIndex].ActionUIItem, actionsContext.transform);
+            int actionIndex = i;
+            Debug.Log("Creating " + poi.actions[actionIndex] + " - Index:" + actionIndex);
+            GameObject go = Instantiate(poi.actions[actionIndex].ActionUIItem, actionsContext.transform);
 
             // relative position for each action
             CalculateActionPosition(degrees, i, go);
@@ -210,12 +210,12 @@ public class POIElement : MonoBehaviour
             EventTrigger.Entry entryClick = new EventTrigger.Entry();
             entryClick.eventID = EventTriggerType.PointerDown;
 
-            entryClick.callback.AddListener((eventData2) =>
+            entryClick.callback.AddListener((eventData) =>
             {
                 // The ring closes before the action runs, and the action's return value is
                 // ignored.
                 clicked = false;
-                poi.actions[poiIndex].Action();
+                poi.actions[actionIndex].Action();
             });
             trigger.triggers.Add(entryClick);
         }

@@ -30,9 +30,9 @@ public class POIPut : POIAction
         GameState.RemoveInventory(inventoryItem);
         // Unlike Take and Use, this lookup also returns inactive objects, which a matching target may
         // show, and assets, which lie in no scene and are skipped.
-        Object[] pois = Resources.FindObjectsOfTypeAll(typeof(POIActionTarget));
-        Debug.Log("Found " + pois.Length + " Action Targets");
-        foreach (Object item in pois)
+        Object[] targets = Resources.FindObjectsOfTypeAll(typeof(POIActionTarget));
+        Debug.Log("Found " + targets.Length + " Action Targets");
+        foreach (Object item in targets)
         {
             POIActionTarget target = (POIActionTarget)item;
             if (target.gameObject.scene.IsValid() && target.GetKey() == actionKey)

@@ -19,8 +19,8 @@ public class POITake : POIAction
         // picked-up object.
         GameState.AddInventory(inventoryKey);
         // Every active target with a matching key runs; none found is not a failure.
-        Object[] pois = Object.FindObjectsOfType(typeof(POIActionTarget));
-        foreach (Object item in pois)
+        Object[] targets = Object.FindObjectsOfType(typeof(POIActionTarget));
+        foreach (Object item in targets)
         {
             POIActionTarget target = (POIActionTarget)item;
             if(target.GetKey() == actionKey)

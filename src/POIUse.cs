@@ -16,8 +16,8 @@ public class POIUse : POIAction
 
         // Only active objects are searched; every matching key fires, and true is returned even if
         // none matched.
-        Object[] pois = Object.FindObjectsOfType(typeof(POIActionTarget));
-        foreach (Object item in pois)
+        Object[] targets = Object.FindObjectsOfType(typeof(POIActionTarget));
+        foreach (Object item in targets)
         {
             POIActionTarget target = (POIActionTarget)item;
             if (target.GetKey() == actionKey)
