@@ -8,10 +8,6 @@ public class ClickOrTapClose : MonoBehaviour
     void Start()
     {
         // Requires a Text component on the same object; its text is replaced at start.
-        Text text = GetComponent<Text>();
-
-        string textMessage = "Tap to Close";
-
-        text.text = textMessage;
+        GetComponent<Text>().text = "Tap to Close";
     }
 }

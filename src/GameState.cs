@@ -146,7 +146,6 @@ public class GameState : MonoBehaviour
         using FileStream fs = new FileStream(Application.persistentDataPath + "/state.dat", FileMode.Open);
 
         Instance.state = xmlSerializer.Deserialize(fs) as State;
-        fs.Close();
 
         Debug.Log("Game loaded");
 

@@ -16,7 +16,7 @@ public class InventoryUIController : MonoBehaviour
         {
             if (inventoryUiItemPrefab.key == inventoryKey)
             {
-                InventoryUIItem obj = Instantiate(inventoryUiItemPrefab,Instance.transform);
+                Instantiate(inventoryUiItemPrefab,Instance.transform);
             }
         }
     }

@@ -151,23 +151,17 @@ public class POIFuseboxTest : POIActionTarget
             // Here the lamp goes off before the wait, while the other steps wait first.
             lights[4].GetComponent<Renderer>().material = lightOff;
             yield return new WaitForSeconds(0.5f);
-            testOK &= false;
+            testOK = false;
         }
     }
 
     IEnumerator Test()
     {
         // TestOK is cleared before the run, so a previous pass does not persist if this run fails.
-        POIState tempState = new POIState();
-        tempState.key = "TestOK";
-        tempState.value = false;
-        GameState.ChangeState(tempState);
+        GameState.ChangeState(new POIState() { key = "TestOK", value = false });
         testOK = true;
         // FuseboxTesting stays true for the whole run, including the 8 second sound on success.
-        tempState = new POIState();
-        tempState.key = "FuseboxTesting";
-        tempState.value = true;
-        GameState.ChangeState(tempState);
+        GameState.ChangeState(new POIState() { key = "FuseboxTesting", value = true });
         test.GetComponent<Renderer>().material = testOn;
         // Steps run one after another; each is awaited to the end, so lamps light in order.
         yield return Test1();
@@ -184,16 +178,10 @@ public class POIFuseboxTest : POIActionTarget
         // Only a full pass writes TestOK = true and plays the clip.
         if (testOK)
         {
-            tempState = new POIState();
-            tempState.key = "TestOK";
-            tempState.value = testOK;
-            GameState.ChangeState(tempState);
+            GameState.ChangeState(new POIState() { key = "TestOK", value = testOK });
             audioSource.PlayOneShot(audioClip);
             yield return new WaitForSeconds(8f);
         }
-        tempState = new POIState();
-        tempState.key = "FuseboxTesting";
-        tempState.value = false;
-        GameState.ChangeState(tempState);
+        GameState.ChangeState(new POIState() { key = "FuseboxTesting", value = false });
     }
 }

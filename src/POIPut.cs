@@ -11,9 +11,7 @@ public class POIPut : POIAction
     public override bool Action()
     {
         // The base check must pass before any item is used up.
-        bool isSuccess = base.Action();
-
-        if (!isSuccess)
+        if (!base.Action())
         {
             return false;
         }
@@ -48,12 +46,7 @@ public class POIPut : POIAction
         {
             Debug.Log("One item left: " + inventoryItem);
 
-            POIState tempState = new POIState()
-            {
-                key = requirementToSet,
-                value = requirementValue
-            }; 
-            GameState.ChangeState(tempState);
+            GameState.ChangeState(new POIState() { key = requirementToSet, value = requirementValue });
         }
 
         return true;

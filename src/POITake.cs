@@ -8,9 +8,7 @@ public class POITake : POIAction
 
     public override bool Action()
     {
-        bool isSuccess = base.Action();
-
-        if (!isSuccess)
+        if (!base.Action())
         {
             return false;
         }

@@ -7,9 +7,7 @@ public class POIUse : POIAction
 
     public override bool Action()
     {
-        bool isSuccess = base.Action();
-
-        if (!isSuccess)
+        if (!base.Action())
         {
             return false;
         }
