@@ -128,7 +128,7 @@ public static class Game
         Markers().Select(m => (m, ring: m.transform.GetChild(m.transform.childCount - 1)))
             .Where(r => r.ring.gameObject.activeSelf)
             .SelectMany(r => Enumerable.Range(0, r.ring.childCount).Select(i => (r.m.poi.actions[i].name, r.ring.GetChild(i).gameObject)))
-            .Where(b => b.Item2.activeSelf);
+            .Where(b => b.gameObject.activeSelf);
 
     public static string Screen()
     {

@@ -21,7 +21,7 @@ public class POIElement : MonoBehaviour
     /// <summary>
     /// Stays -1 until CreateActions runs in Start; Update relies on it being set.
     /// </summary>
-    private int actionsSiblingsId = -1;
+    private int actionsSiblingIndex = -1;
 
     void Awake()
     {
@@ -89,22 +89,22 @@ public class POIElement : MonoBehaviour
 
                 // The ring is rebuilt only on the frame it opens; afterwards the shown buttons
                 // stay fixed until it closes.
-                if (!transform.GetChild(actionsSiblingsId).gameObject.activeInHierarchy)
+                if (!transform.GetChild(actionsSiblingIndex).gameObject.activeInHierarchy)
                 {
                     // Clears every marker, this one included, then reselects this one so only one
                     // ring is open.
                     uiElements.ForEach(s => s.clicked = false);
 
                     clicked = true;
-                    transform.GetChild(actionsSiblingsId).gameObject.SetActive(true);
+                    transform.GetChild(actionsSiblingIndex).gameObject.SetActive(true);
 
                     int numberOfRequirementsMet = 0;
 
                     // Child i of the ring must match poi.actions[i], which holds because
                     // CreateActions builds them in that order.
-                    for (int i = 0; i < transform.GetChild(actionsSiblingsId).childCount; i++)
+                    for (int i = 0; i < transform.GetChild(actionsSiblingIndex).childCount; i++)
                     {
-                        transform.GetChild(actionsSiblingsId).GetChild(i).gameObject.SetActive(false);
+                        transform.GetChild(actionsSiblingIndex).GetChild(i).gameObject.SetActive(false);
                         bool requirementsMet = true;
 
                         // Null requirements always show the button, and an empty array also shows
@@ -120,13 +120,13 @@ public class POIElement : MonoBehaviour
                             }
                             if (requirementsMet)
                             {
-                                transform.GetChild(actionsSiblingsId).GetChild(i).gameObject.SetActive(true);
+                                transform.GetChild(actionsSiblingIndex).GetChild(i).gameObject.SetActive(true);
                                 numberOfRequirementsMet++;
                             }
                         }
                         else
                         {
-                            transform.GetChild(actionsSiblingsId).GetChild(i).gameObject.SetActive(true);
+                            transform.GetChild(actionsSiblingIndex).GetChild(i).gameObject.SetActive(true);
                             numberOfRequirementsMet++;
                         }
                     }
@@ -137,11 +137,11 @@ public class POIElement : MonoBehaviour
                         // degrees.
                         float degrees = 360f / numberOfRequirementsMet;
                         int placeNumber = 0;
-                        for (int i = 0; i < transform.GetChild(actionsSiblingsId).childCount; i++)
+                        for (int i = 0; i < transform.GetChild(actionsSiblingIndex).childCount; i++)
                         {
-                            if (transform.GetChild(actionsSiblingsId).GetChild(i).gameObject.activeInHierarchy)
+                            if (transform.GetChild(actionsSiblingIndex).GetChild(i).gameObject.activeInHierarchy)
                             {
-                                CalculateActionPosition(degrees, placeNumber, transform.GetChild(actionsSiblingsId).GetChild(i).gameObject);
+                                CalculateActionPosition(degrees, placeNumber, transform.GetChild(actionsSiblingIndex).GetChild(i).gameObject);
                                 placeNumber++;
                             }
                         }
@@ -151,9 +151,9 @@ public class POIElement : MonoBehaviour
             else
             {
                 // When deselected, only the ring is hidden and the marker stays.
-                if (transform.GetChild(actionsSiblingsId).gameObject.activeInHierarchy)
+                if (transform.GetChild(actionsSiblingIndex).gameObject.activeInHierarchy)
                 {
-                    transform.GetChild(actionsSiblingsId).gameObject.SetActive(false);
+                    transform.GetChild(actionsSiblingIndex).gameObject.SetActive(false);
                 }
             }
         }
@@ -181,7 +181,7 @@ public class POIElement : MonoBehaviour
 
         // The new child goes last, so the prefab's own children keep their indexes and child 0
         // stays the marker graphic.
-        actionsSiblingsId = actionsContext.transform.GetSiblingIndex();
+        actionsSiblingIndex = actionsContext.transform.GetSiblingIndex();
 
         // create actions
         float degrees = 0;
